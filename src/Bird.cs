@@ -205,7 +205,7 @@ public class Bird : MonoBehaviour {
 					actual_vel = new Vector3(actual_vel.x, -actual_vel.y, 0);
 					rb.velocity = actual_vel.normalized * maxVel * 1.3f * dis.magnitude / springRange;
 				}
-				else if (transform.name == "Bird_angry(Clone)_") {
+				else if (transform.name == "Bird_angry(Clone)") {
 					GameObject explosion = Instantiate (exp, new Vector3 (transform.localPosition.x + 2.5f, transform.localPosition.y, 0), transform.localRotation);
 					Rigidbody2D ex_rb = explosion.transform.GetComponent<Rigidbody2D> ();
 					ex_rb.velocity = (present - previous).normalized*2;

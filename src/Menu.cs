@@ -28,21 +28,21 @@ public class Menu : MonoBehaviour
   public void StartAgain(){
       print("a");
       PrepareBirds.bird_index = 0;       
-      GameObject bird = GameObject.Find("Bird_angry(Clone");
+      GameObject bird = GameObject.Find("Bird_angry(Clone)");
       Destroy(bird);
-      bird = GameObject.Find("Bird_Yellow(Clone");
+      bird = GameObject.Find("Bird_Yellow(Clone)");
       Destroy(bird);
-      bird = GameObject.Find("Bird_White(Clone");
+      bird = GameObject.Find("Bird_White(Clone)");
       Destroy(bird);
-      bird = GameObject.Find("Bird_Bomb(Clone");
+      bird = GameObject.Find("Bird_Bomb(Clone)");
       Destroy(bird);
-       bird = GameObject.Find("Bird_Bomb1(Clone");
+       bird = GameObject.Find("Bird_Bomb1(Clone)");
       Destroy(bird);
-      bird = GameObject.Find("Explosion(Clone");
+      bird = GameObject.Find("Explosion(Clone)");
       Destroy(bird);
       int index = 0;
       foreach (GameObject box in PrepareBirds.boxes_mut){
-      PrepareBirds.boxes_mut[index].transform.position = box.transform.localPosition;
+      PrepareBirds.boxes_mut[index].transform.position = PrepareBirds.box_position[index];
       index++;
       }
   }
