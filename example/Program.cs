@@ -196,7 +196,7 @@ public static class Example
         minimap.With<UIViewport>(v =>
         {
             v.topLeft = Make("MinimapTopLeft", new Vector3(2, 3, 0)).transform;
-            v.bottomRight = Make("MinimapBottomRight", new Vector3(4, 1.5f, 0)).transform;
+            v.bottomRight = Make("MinimapBottomRight", new Vector3(4, 2, 0)).transform;
             v.fullSize = 4;
         });
     }
