@@ -23,13 +23,20 @@ public class GameTests
         Example.Run($"drag {p.x} {p.y}");
     }
 
-    // Flings the waiting bird at full pull into target; the next bird waits after it.
-    static void Shoot(string target = "Sling")
+    // Pulls and lets go; returns where the bird was let go.
+    static Vector3 Fling(float dx = -1, float dy = 0)
     {
-        Pull(-1, 0);
-        string name = CurrentBird.name;
+        Pull(dx, dy);
+        Vector3 launch = CurrentBird.transform.position;
         Example.Run("release");
-        Example.Run($"hit {name} {target}");
+        return launch;
+    }
+
+    // Flings the waiting bird into the sling; the next bird waits after it.
+    static void Shoot()
+    {
+        Fling();
+        Example.Run($"hit {CurrentBird.name} Sling");
         Example.Run("wait 1.1");
     }
 
@@ -88,8 +95,7 @@ public class GameTests
     public void LaunchFlingsAgainstThePull()
     {
         Play();
-        Pull(-0.5f, 0);
-        Example.Run("release");
+        Fling(-0.5f, 0);
         Near(new Vector3(6.5f, -0.2f, 0), Velocity);
         Assert.Equal(0, Count("Circle") + Count("Dot(Clone)"));
         Example.Run("wait 0.5");
@@ -101,8 +107,7 @@ public class GameTests
         Example.Run("wait 1.1");
         Shoot();
         Shoot();
-        Pull(-1, 0);
-        Example.Run("release");
+        Fling();
         Assert.Equal(3f, CurrentBird.GetComponent<Rigidbody2D>().mass);
     }
 
@@ -144,15 +149,12 @@ public class GameTests
     public void TapMovesOncePerFlightAndNotAfterAHit()
     {
         Play();
-        Pull(-1, 0);
-        Example.Run("release");
+        Fling();
         Example.Run($"hit {CurrentBird.name} Sling");
         Example.Run("tap");
         Assert.Equal(0, Count("Force(Clone)"));
         Example.Run("wait 1.1");
-        Pull(-1, 0);
-        Vector3 launch = CurrentBird.transform.position;
-        Example.Run("release");
+        Vector3 launch = Fling();
         Example.Run("wait 0.2");
         Example.Run("tap");
         Vector3 travel = CurrentBird.transform.position - launch;
@@ -162,8 +164,7 @@ public class GameTests
         Near(tapped - new Vector3(0, 9.81f * Example.Frame, 0), Velocity);
         Example.Run($"hit {CurrentBird.name} Sling");
         Example.Run("wait 1.1");
-        Pull(-1, 0);
-        Example.Run("release");
+        Fling();
         Example.Run("tap");
         Near(CurrentBird.transform.position - new Vector3(0, 0.5f, 0), Find("Bird_Bomb1(Clone)").transform.position);
         Example.Run("tap");
@@ -174,8 +175,7 @@ public class GameTests
     public void NextBirdWaitsOneSecondAfterAHit()
     {
         Play();
-        Pull(-1, 0);
-        Example.Run("release");
+        Fling();
         Example.Run("hit Bird_angry(Clone) Sling");
         Example.Run("wait 0.9");
         Assert.Equal(0, Count("Bird_Yellow(Clone)"));
@@ -196,8 +196,7 @@ public class GameTests
     public void BlocksBreakOnHardOrRepeatedHits()
     {
         Play();
-        Pull(-1, 0);
-        Example.Run("release");
+        Fling();
         Example.Run("hit Bird_angry(Clone) Box1");
         Assert.Equal(1, Count("Explosion(Clone)"));
         Example.Run("wait 0.1");
@@ -210,8 +209,7 @@ public class GameTests
         Example.Run("wait 0.2");
         Assert.NotNull(Find("Box3"));
         Example.Run("wait 1.1");
-        Pull(-0.6f, 0);
-        Example.Run("release");
+        Fling(-0.6f, 0);
         Example.Run("hit Bird_Yellow(Clone) Box2");
         Example.Run("wait 0.1");
         Assert.NotNull(Find("Box2"));
@@ -226,8 +224,7 @@ public class GameTests
         Play();
         Shoot();
         Shoot();
-        Pull(-1, 0);
-        Example.Run("release");
+        Fling();
         Example.Run("tap");
         int explosions = Count("Explosion(Clone)");
         Example.Run("hit Bird_Bomb1(Clone) Box3");
@@ -242,15 +239,13 @@ public class GameTests
     public void AngryBirdTapMakesAForceForOneSecond()
     {
         Play();
-        Pull(-1, 0);
-        Example.Run("release");
+        Vector3 launch = Fling();
         Example.Run("wait 0.2");
-        Vector3 before = CurrentBird.transform.position;
         Example.Run("tap");
         Vector3 bird = CurrentBird.transform.position;
         GameObject force = Find("Force(Clone)");
         Near(new Vector3(bird.x + 2.5f, bird.y, 0), force.transform.position);
-        Assert.Equal(2, force.GetComponent<Rigidbody2D>().velocity.magnitude, 3);
+        Near((bird - launch).normalized * 2, force.GetComponent<Rigidbody2D>().velocity);
         Example.Run("wait 0.9");
         Assert.NotNull(Find("Force(Clone)"));
         Example.Run("wait 0.1");
@@ -261,8 +256,7 @@ public class GameTests
     public void PigsShowGoldsThenSuccess()
     {
         Play();
-        Pull(-1, 0);
-        Example.Run("release");
+        Fling();
         Example.Run("hit Bird_angry(Clone) Pig1");
         Assert.True(Shows("gold1") && !Shows("gold2"));
         Assert.Equal("gold1", Find("gold1").GetComponent<Animator>().state);
@@ -312,8 +306,7 @@ public class GameTests
         foreach (string button in new[] { "RetryMode", "NextMode" })
         {
             Play();
-            Pull(-1, 0);
-            Example.Run("release");
+            Fling();
             Example.Run("hit Bird_angry(Clone) Pig1");
             Example.Run("click gotoMenu");
             Example.Run("click " + button);
@@ -330,8 +323,7 @@ public class GameTests
         Play();
         Shoot();
         Shoot();
-        Pull(-1, 0);
-        Example.Run("release");
+        Fling();
         Example.Run("tap");
         Example.Run("hit Bird_White(Clone) Pig3");
         Find("Box1").transform.position = new Vector3(5, 5, 0);
