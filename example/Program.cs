@@ -16,6 +16,7 @@ public static class Example
 
     public static void Main(string[] args)
     {
+        Application.quitting += () => quit = true;
         Start(args.Length == 2 ? int.Parse(args[0]) : 1024, args.Length == 2 ? int.Parse(args[1]) : 768);
         Console.WriteLine(Report());
         for (string line; !quit && (line = Console.ReadLine()) != null;)
@@ -30,9 +31,7 @@ public static class Example
         Screen.width = width;
         Screen.height = height;
         Application.builder = Build;
-        Application.quitting += () => quit = true;
         held = null;
-        quit = false;
         Engine.time = 0;
         Engine.Load(0);
         Step();

@@ -158,7 +158,7 @@ namespace UnityEngine
         {
             MethodInfo m = c.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             try { m?.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { arg }); }
-            catch (TargetInvocationException e) { Console.WriteLine(e.InnerException); }
+            catch (TargetInvocationException e) { Console.WriteLine($"{c.GetType().Name}.{method}: {e.InnerException.Message}"); }
         }
 
         static IEnumerable<MonoBehaviour> Scripts() =>
