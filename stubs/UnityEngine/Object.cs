@@ -177,7 +177,7 @@ namespace UnityEngine
                 rb.transform.position += rb.velocity * dt;
             }
             foreach (string step in new[] { "Update", "LateUpdate" })
-                foreach (MonoBehaviour c in Scripts()) if (scene.Contains(c.gameObject)) Call(c, step);
+                foreach (MonoBehaviour c in Scripts()) Call(c, step);
             foreach (var d in doomed.Where(d => d.due <= time + 1e-6).ToList())
             {
                 doomed.Remove(d);
