@@ -85,9 +85,12 @@ public static class Example
     public static string Report()
     {
         var lines = new List<string> { "level " + Application.loadedLevel };
-        string Names(IEnumerable<GameObject> objs) => string.Join(", ", objs.GroupBy(o => o.name).Select(g => g.Count() + " " + g.Key));
-        if (Engine.scene.Except(shown).Any()) lines.Add("created: " + Names(Engine.scene.Except(shown)));
-        if (shown.Except(Engine.scene).Any()) lines.Add("removed: " + Names(shown.Except(Engine.scene)));
+        void Changes(string label, List<GameObject> objs)
+        {
+            if (objs.Count > 0) lines.Add(label + string.Join(", ", objs.GroupBy(o => o.name).Select(g => g.Count() + " " + g.Key)));
+        }
+        Changes("created: ", Engine.scene.Except(shown).ToList());
+        Changes("removed: ", shown.Except(Engine.scene).ToList());
         shown = Engine.scene.ToList();
         GameObject bird = GameObject.FindWithTag("Bird");
         if (bird != null)
@@ -99,9 +102,9 @@ public static class Example
             lines.Add("bands end at " + string.Join(" and ", Engine.scene.Select(o => o.GetComponent<LineRenderer>()).Where(l => l != null).Select(l => l.GetPosition(1))));
             lines.Add($"time bar {GameObject.Find("TimeBar").GetComponent<UISlider>().value:0.##}, pigs destroyed {GUIControl.destroyed}, golds shown "
                 + Engine.scene.Count(o => o.name.StartsWith("gold") && o.transform.localPosition.x != -5000));
-            foreach (string window in new[] { "pause", "success", "fail" })
-                if (GameObject.Find(window).transform.localPosition.x != -5000)
-                    lines.Add($"{window} window shows, playing {GameObject.Find(window).GetComponent<Animator>().state}");
+            foreach (GameObject window in new[] { "pause", "success", "fail" }.Select(GameObject.Find))
+                if (window.transform.localPosition.x != -5000)
+                    lines.Add($"{window.name} window shows, playing {window.GetComponent<Animator>().state}");
             lines.Add($"camera size {Camera.main.orthographicSize:0.###}, minimap {GameObject.Find("Minimap").GetComponent<Camera>().rect}");
         }
         return string.Join(Environment.NewLine, lines);
