@@ -38,8 +38,7 @@ public static class Example
 
     static void Step()
     {
-        if (held != null) held.SendMessage("OnMouseDrag");
-        bool loaded = Engine.Frame(Frame);
+        bool loaded = Engine.Frame(Frame, () => held?.SendMessage("OnMouseDrag"));
         Input.buttonDown = false;
         if (loaded) Step(); // the new scene's first frame
     }

@@ -127,7 +127,8 @@ namespace UnityEngine
         public Transform GetChild(int index) => children[index];
     }
 
-    // The engine's loop: the example runs one frame of dt seconds with Frame.
+    // The engine's loop: the example runs one frame of dt seconds with Frame; mouse input comes
+    // after Start, before the physics step and Update.
     public static class Engine
     {
         public static readonly List<GameObject> scene = new List<GameObject>();
@@ -165,12 +166,13 @@ namespace UnityEngine
             scene.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
 
         // Returns whether a level was loaded at its end.
-        public static bool Frame(float dt)
+        public static bool Frame(float dt, Action input)
         {
             Time.deltaTime = dt;
             time += dt;
             for (List<MonoBehaviour> fresh; (fresh = Scripts().Where(c => !c.started).ToList()).Count > 0;)
                 foreach (MonoBehaviour c in fresh) { c.started = true; Call(c, "Start"); }
+            input();
             foreach (Rigidbody2D rb in scene.Select(o => o.GetComponent<Rigidbody2D>()).Where(rb => rb != null))
             {
                 if (rb.bodyType == RigidbodyType2D.Dynamic) rb.velocity.y -= 9.81f * dt;
