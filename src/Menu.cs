@@ -28,6 +28,7 @@ public class Menu : MonoBehaviour
   public void StartAgain(){
       print("a");
       PrepareBirds.bird_index = 0;       
+      PrepareBirds.previous_index = -1;
       GameObject bird = GameObject.Find("Bird_angry(Clone)");
       Destroy(bird);
       bird = GameObject.Find("Bird_Yellow(Clone)");

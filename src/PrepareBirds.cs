@@ -9,7 +9,7 @@ public class PrepareBirds : MonoBehaviour
     public GameObject[] birds;
     public GameObject[] boxes;
     public GameObject pivot;
-    int previous_index;
+    public static int previous_index;
     Rigidbody2D rb;
     // Start is called before the first frame update
     void Start()

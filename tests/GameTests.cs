@@ -333,6 +333,11 @@ public class GameTests
             Assert.Equal(0, Count(name));
         Near(pivot, Find("Bird_angry(Clone)").transform.position);
         Near(new Vector3(2, -2.5f, 0), Find("Box1").transform.position);
+
+        Play();
+        Fling();
+        Example.Run("click StartAgain");
+        Near(pivot, Find("Bird_angry(Clone)").transform.position);
     }
 
     [Fact]
