@@ -4,6 +4,7 @@ public class DestructableObject : MonoBehaviour
 {
     public GameObject explosionPrefab;
     float resistance=10;
+    bool counted;
     void start()
     {
        
@@ -19,8 +20,9 @@ public class DestructableObject : MonoBehaviour
         }
         
         if(col.transform.tag != "Egg" && this.transform.tag != "pig"){ Destroy(gameObject,0.1f); }
-        if (this.transform.tag == "pig")
+        if (this.transform.tag == "pig" && !counted)
         {   
+        counted = true;
         GUIControl.destroyed++;
             Destroy(gameObject);
         }
