@@ -23,11 +23,11 @@ public class EggBomb : MonoBehaviour
 
             Destroy(gameObject);
       
-            Rigidbody2D eggRigidbody = col.transform.GetComponent<Rigidbody2D> ();
-            if (eggRigidbody != null) {
-		    eggRigidbody.velocity = new Vector3 (3, -3, 0) * 4;
+            Rigidbody2D hitRigidbody = col.transform.GetComponent<Rigidbody2D> ();
+            if (hitRigidbody != null) {
+		    hitRigidbody.velocity = new Vector3 (3, -3, 0) * 4;
             Destroy(col.gameObject, 0.1f);
-		    eggRigidbody.velocity = new Vector3 (-3, -3, 0) * 4;
+		    hitRigidbody.velocity = new Vector3 (-3, -3, 0) * 4;
 
             }
     }
