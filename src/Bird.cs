@@ -212,7 +212,7 @@ public class Bird : MonoBehaviour {
 					Destroy (explosion, 1f);
 				}
 				else if (transform.name == "Bird_White(Clone)"){					
-					GameObject bomb1 = Instantiate (bomb, new Vector3 (transform.localPosition.x, transform.localPosition.y - 0.5f, 0), transform.localRotation);
+					Instantiate (bomb, new Vector3 (transform.localPosition.x, transform.localPosition.y - 0.5f, 0), transform.localRotation);
 				}
 				previous = present;
 				special_ability = 1;

@@ -30,7 +30,7 @@ public class PrepareBirds : MonoBehaviour
     void setBirdPosition(){
         rb = birds[bird_index].GetComponent<Rigidbody2D> ();
         rb.bodyType = RigidbodyType2D.Kinematic;
-        GameObject bird = Instantiate(birds[bird_index], pivot.transform.localPosition, pivot.transform.localRotation);
+        Instantiate(birds[bird_index], pivot.transform.localPosition, pivot.transform.localRotation);
     }
 
     // Update is called once per frame
