@@ -22,7 +22,7 @@ public class GUIControl : MonoBehaviour
     float finish_wait;
     void Start()
     {   
-        float screenRatio = (float)Screen.width / (float)Screen.height;
+        float screenRatio = (float)Screen.width / Screen.height;
         Camera.main.orthographicSize=2.4f+(2.4f-screenRatio);
 
 
